@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+/// <summary>
+/// Placeholder recognizer with no behaviour.
+/// </summary>
+public class HorizontalScrollGestureRecognizer : MonoBehaviour {
+	
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+
+}
