@@ -55,10 +55,10 @@ public class ObjectsPool : MonoBehaviour {
 	{
 		for (int i = 0; i < list_length; i++) {
 			if (object_list [i] != -1) {
-				Destroy (GameObject.Find (i + "(Clone)"));
+				Destroy (GameObject.Find (object_list [i] + "(Clone)"));
 			}
 			if (moving_object_list [i] != -1) {
-				Destroy (GameObject.Find (i + "(Clone)"));
+				Destroy (GameObject.Find (moving_object_list [i] + "(Clone)"));
 			}
 		}
 	}
