@@ -84,7 +84,7 @@ public class RunTests : GameTest
             var diamond = NextDiamond();
             int spot = diamond.name[7] - '0';
             Assert.True(CreateDiamond.Instance.GetCreatedDiamond(spot));
-            player.transform.position = new Vector3(0, height, 0);
+            player.transform.position = new Vector3(1.6f, height, 0);
             diamond.transform.position = player.transform.position;
             Run("wait 0.02");
             player.transform.position = new Vector3(0, 5, 0);
@@ -151,7 +151,8 @@ public class RunTests : GameTest
     public void Touching_a_hazard_kills_and_game_over_follows_without_hazards_or_diamonds(string hazard) {
         var player = PlayParked();
         var death = Find("audio_death").GetComponent<AudioSource>();
-        Run("wait 6");
+        // By then the pool has sent objects back to the top into other slots than their ids'.
+        Run("wait 6.5");
         Tagged(hazard).First().transform.position = player.transform.position;
         Run("wait 0.1");
         Assert.Equal("player-death", player.GetComponent<Animator>().state);
