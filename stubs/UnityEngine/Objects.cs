@@ -74,10 +74,6 @@ namespace UnityEngine
             get { return this; }
         }
 
-        public bool activeSelf {
-            get { return active; }
-        }
-
         public bool activeInHierarchy {
             get { return active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
@@ -158,7 +154,7 @@ namespace UnityEngine
         /// </summary>
         public void StartCoroutine(IEnumerator routine) {
             var r = new Routine(routine);
-            if (r.Advance(this)) routines.Add(r);
+            if (r.Advance()) routines.Add(r);
         }
 
         public void Invoke(string methodName, float time) {
@@ -222,7 +218,7 @@ namespace UnityEngine
             get { return Engine.frame > frame && Engine.time >= wake - 1e-6; }
         }
 
-        public bool Advance(MonoBehaviour owner) {
+        public bool Advance() {
             try {
                 if (!body.MoveNext()) return false;
             } catch (Exception e) {
