@@ -99,7 +99,7 @@ namespace Example
                 var audio = g.GetComponent<AudioSource>();
                 if (sr != null) {
                     Console.WriteLine(g.name + ": " + (sr.sprite != null ? sr.sprite.name : "-") + (sr.color.a < 1 ? " (dimmed)" : "")
-                        + (animator != null ? ", " + animator.state : "") + at);
+                        + (animator != null && animator.state != null ? ", " + animator.state : "") + at);
                 }
                 if (text != null) Console.WriteLine(g.name + ": \"" + text.text + "\"" + at);
                 if (audio != null && audio.plays > 0) Console.WriteLine(g.name + ": played " + audio.plays + " times");
