@@ -14,15 +14,10 @@ namespace GoogleMobileAds.Api
 
     public class InterstitialAd
     {
-        readonly string adUnitId;
-        AdRequest request;
-
         public InterstitialAd(string adUnitId) {
-            this.adUnitId = adUnitId;
         }
 
         public void LoadAd(AdRequest request) {
-            this.request = request;
         }
 
         public bool IsLoaded() {
@@ -33,7 +28,6 @@ namespace GoogleMobileAds.Api
         }
 
         public void Destroy() {
-            request = null;
         }
     }
 }

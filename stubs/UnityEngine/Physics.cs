@@ -17,7 +17,8 @@ namespace UnityEngine
         public static Camera main {
             get {
                 foreach (var g in Engine.Objects) {
-                    if (g.activeInHierarchy && g.tag == "MainCamera" && g.GetComponent<Camera>() != null) return g.GetComponent<Camera>();
+                    var camera = g.GetComponent<Camera>();
+                    if (camera != null && g.tag == "MainCamera" && g.activeInHierarchy) return camera;
                 }
                 return null;
             }
