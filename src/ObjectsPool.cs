@@ -72,7 +72,7 @@ public class ObjectsPool : MonoBehaviour {
 					if (object_list [j] == -1) {
 						object_list [j] = moving_object_list [i];
 						moving_object_list [i] = -1;
-						GameObject go = GameObject.Find (i + "(Clone)");
+						GameObject go = GameObject.Find (object_list [j] + "(Clone)");
 						if (go) {
 							go.GetComponent<Rigidbody2D> ().velocity = Vector2.zero;
 							go.GetComponent<Rigidbody2D> ().gravityScale = 0;
@@ -175,8 +175,8 @@ public class ObjectsPool : MonoBehaviour {
 	{
 		for (int i = 0; i < object_list.Length; i++) {
 			if (object_list [i] == -1) {
-				object_list [i] = moving_object_list [value];
-				moving_object_list [value] = -1;
+				object_list [i] = value;
+				moving_object_list [Array.IndexOf (moving_object_list, value)] = -1;
 				GameObject go = GameObject.Find (value + "(Clone)");
 				if (go) {
 					go.GetComponent<Rigidbody2D> ().velocity = Vector2.zero;
