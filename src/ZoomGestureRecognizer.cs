@@ -30,7 +30,9 @@ public class ZoomGestureRecognizer : GestureRecognizer
 			if(zoom != null && Mathf.Abs(dz) > 0.05f)
 				zoom(dz);
 			
-			oldDelta = delta;
+			// The baseline moves only once a zoom is reported, so a slow pinch adds up.
+			if (Mathf.Abs(dz) > 0.05f)
+				oldDelta = delta;
 				
 			// Only pinching in claims the touches; spreading apart still lets them reach
 			// responders.

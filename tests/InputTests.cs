@@ -75,7 +75,7 @@ public class InputTests : GameTest
             Assert.Empty(zooms);
             Assert.Single(pans);
             Run("move 1 800 360");
-            Assert.Equal(25f / 360, Assert.Single(zooms), 4);
+            Assert.Equal(40f / 360, Assert.Single(zooms), 4);
             Assert.Single(pans);
             Run("move 1 840 360");
             Assert.Equal(-40f / 360, zooms[1], 4);
