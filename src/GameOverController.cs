@@ -37,8 +37,8 @@ public class GameOverController : MonoBehaviour, IInputResponder2D {
     void Awake ()
     {
         string interstitialAd_ID = "YOUR_ADMOB_INTERSTITIAL_AD_UNIT_ID";
-        // The ad is created once in Awake but destroyed in every OnDisable, so a second game over
-        // reuses a destroyed ad object.
+        // The ad is created once here and destroyed with the screen, so a game over can show the
+        // ad that an earlier one loaded.
         interstitial = new GoogleMobileAds.Api.InterstitialAd(interstitialAd_ID);
     }
 
@@ -79,24 +79,28 @@ public class GameOverController : MonoBehaviour, IInputResponder2D {
 
         txt_best.text = "" + Storage.Instance.Best;
 
-        //Loads and instantly shows ad on game over.
+        //Shows the ad on game over, then loads the next one.
         AdRequest request = new AdRequest.Builder().Build();
 
-        this.interstitial.LoadAd(request);
-
-        // LoadAd works asynchronously, so this check right after the request is usually false and
-        // the ad shows only if an earlier load finished.
+        // LoadAd works asynchronously, so the check comes before the request: the ad shows once an
+        // earlier load has finished.
         if (this.interstitial.IsLoaded())
         {
             this.interstitial.Show();
         }
+
+        this.interstitial.LoadAd(request);
     }
 
     void OnDisable()
     {
-        this.interstitial.Destroy();
         // Resets the round score after it has been shown and banked, ready for the next game.
         Storage.Instance.Diamond = 0;
+    }
+
+    void OnDestroy()
+    {
+        this.interstitial.Destroy();
     }
 
     public void AddResponder()
@@ -142,8 +146,7 @@ public class GameOverController : MonoBehaviour, IInputResponder2D {
 		}
         else if (e.state == InputEventState2D.END)
         {
-            // Any END clears the pressed state below, even one from another finger, and restores
-            // each button's normal sprite.
+            // Only the pressing touch's END restores the buttons and clears the pressed state.
             if(e.id == fid)
             {
                 //Reels the touchedButton for resetting and belongs to the buttons scripted sprite, so the finger doesn't have to touch the same sprite for the game to load the function.
@@ -209,9 +212,9 @@ public class GameOverController : MonoBehaviour, IInputResponder2D {
                 {
                     srShare.sprite = share;
                 }
+                touchedButton = string.Empty;
+                fid = -1;
             }
-            touchedButton = string.Empty;
-            fid = -1;
             // Leaves END unconsumed so other responders also see the release.
             e.consumed = false;
         }
