@@ -175,8 +175,7 @@ public class MenuController : MonoBehaviour, IInputResponder2D
         }
         else if (e.state == InputEventState2D.END)
         {
-            // Touches other than the tracked one are ignored here, but they still reach the reset
-            // below.
+            // Touches other than the tracked one are ignored, so they leave a press in progress.
             if (e.id == this.fid)
             {
                 if (e.hit == this.btnPlay && touchedButton == "btnPlay")
@@ -257,11 +256,9 @@ public class MenuController : MonoBehaviour, IInputResponder2D
                 {
                     srProfile.sprite = profile;
                 }
+                touchedButton = string.Empty;
+                this.fid = -1;
             }
-            // Reset runs for any END, including one from an untracked touch, which can cancel a
-            // press in progress without restoring its sprite.
-            touchedButton = string.Empty;
-            this.fid = -1;
             // Releases the event so other responders can see the lift.
             e.consumed = false;
         }

@@ -416,10 +416,9 @@ public class ProfileController : MonoBehaviour, IInputResponder2D
                 {
                     srClose.sprite = close;
                 }
+                touchedButton = string.Empty;
+                this.fid = -1;
             }
-            // Reset runs for every END, even from an untracked touch.
-            touchedButton = string.Empty;
-            this.fid = -1;
             e.consumed = false;
         }
     }

@@ -161,12 +161,11 @@ public class SettingsController : MonoBehaviour, IInputResponder2D {
                     srClose.sprite = close;
                 }
                 
+                // Clearing the pressed button and touch id after its END prevents a later release
+                // from acting on a stale press.
+                touchedButton = string.Empty;
+                fid = -1;
             }
-            
-            // Clearing the pressed button and touch id after every END prevents a later release
-            // from acting on a stale press.
-            touchedButton = string.Empty;
-            fid = -1;
 
             e.consumed = false;
         }

@@ -289,10 +289,10 @@ public class ShopController : MonoBehaviour, IInputResponder2D {
                         srBuyConfirm.sprite = buyConfirm;
                     }
                 }
+                
+                touchedButton = string.Empty;
+                fid = -1;
             }
-            
-            touchedButton = string.Empty;
-            fid = -1;
 
             // Releasing the event allows other responders to see the END as well.
             e.consumed = false;
