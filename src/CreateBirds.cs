@@ -83,6 +83,7 @@ public class CreateBirds : MonoBehaviour {
     }
 
     public void ResetValues() {
+        StopAllCoroutines();
         StartCoroutine(Wait(10f));
     }
 

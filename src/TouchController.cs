@@ -186,7 +186,7 @@ public class TouchController : MonoBehaviour
 
                             // Only the first button whose stored id matches is released, so one
                             // finger frees one button.
-                            if (touch.phase == TouchPhase.Ended)
+                            if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
                             {
                                 if (leftFID == touch.fingerId)
                                 {

@@ -157,6 +157,10 @@ namespace UnityEngine
             if (r.Advance()) routines.Add(r);
         }
 
+        public void StopAllCoroutines() {
+            routines.Clear();
+        }
+
         public void Invoke(string methodName, float time) {
             StartCoroutine(InvokeLater(methodName, time));
         }
