@@ -10,8 +10,8 @@ public class Diamond : MonoBehaviour {
     
     void OnTriggerEnter2D (Collider2D col) {
 
-        // This script is on the collector, so col is the diamond; its height picks the reward
-        // band.
+        // This script is on the player, so col is the diamond; the player's height picks the
+        // reward band.
         if(col.tag == "Diamond")
         {
             if(Storage.Instance.Sound == (ObscuredString)"true")
