@@ -14,7 +14,7 @@ public class Diamond : MonoBehaviour {
         // reward band.
         if(col.tag == "Diamond")
         {
-            if(Storage.Instance.Sound == (ObscuredString)"true")
+            if(Storage.Instance.Sound == "true")
             {
                 audio_pickup.Play();
             }

@@ -49,7 +49,7 @@ public class GameOverController : MonoBehaviour, IInputResponder2D {
 
     void OnEnable () {
 
-        if (Storage.Instance.Sound == (ObscuredString)"true")
+        if (Storage.Instance.Sound == "true")
         {
             srSound.sprite = sound;
         }
@@ -170,7 +170,7 @@ public class GameOverController : MonoBehaviour, IInputResponder2D {
                     // instead of the tapped sprite.
                     Storage.Instance.SetSound();
                     
-                    if (Storage.Instance.Sound == (ObscuredString)"true")
+                    if (Storage.Instance.Sound == "true")
                     {
                         srSound.sprite = sound;
                     }
@@ -181,7 +181,7 @@ public class GameOverController : MonoBehaviour, IInputResponder2D {
 				}
 				else if(touchedButton == "btnSound")
 				{
-                    if (Storage.Instance.Sound == (ObscuredString)"true")
+                    if (Storage.Instance.Sound == "true")
                     {
                         srSound.sprite = sound;
                     }

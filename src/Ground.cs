@@ -23,7 +23,7 @@ public class Ground : MonoBehaviour {
     void OnCollisionStay2D (Collision2D col)
     {
         //If still collision after contact, fx running platform.
-       if(col.gameObject.tag =="Player" && (bool)TouchController.Instance.OnGround == false)
+       if(col.gameObject.tag =="Player" && TouchController.Instance.OnGround == false)
        {
              if (col.contacts.Length > 0)
              {

@@ -86,19 +86,19 @@ public class TouchController : MonoBehaviour
         is_dead = false;
         player.transform.position = new Vector3(-0.15f, -0.77f, 0.1f);
         // Level 3 gives 10 + 3 * 0.1 = 10.3; level 9 would give 10.9 but is lifted to 11.5.
-        jump_speed = 10.0f + (int)Storage.Instance.CurrentJumpLevel * 0.1f;
-        if ((int)Storage.Instance.CurrentJumpLevel == 9)
+        jump_speed = 10.0f + Storage.Instance.CurrentJumpLevel * 0.1f;
+        if (Storage.Instance.CurrentJumpLevel == 9)
         {
             jump_speed = 11.5f;
         }
         // Level 2 gives 0.5 + 2 * 0.1 = 0.7 world units per second.
-        speed = 0.5f + (int)Storage.Instance.CurrentSpeedLevel * 0.1f;
+        speed = 0.5f + Storage.Instance.CurrentSpeedLevel * 0.1f;
     }
 
     void Update()
     {
         // A dead player gets no input and game time stops counting.
-        if ((bool)is_dead == false)
+        if (is_dead == false)
         {
             game_time += Time.deltaTime;
             if (Input.GetKeyDown(KeyCode.Space) || Input.GetKeyDown(KeyCode.W) || Input.GetKeyDown(KeyCode.UpArrow))
@@ -114,12 +114,12 @@ public class TouchController : MonoBehaviour
                 // Facing left is a 180 degree turn about Y, so translating along local right moves
                 // the player left in world space.
                 player.transform.rotation = Quaternion.Euler(new Vector3(0f, 180f, 0f));
-                player.transform.Translate(Vector3.right * (float)speed * Time.deltaTime);
+                player.transform.Translate(Vector3.right * speed * Time.deltaTime);
             }
             if (moving == "right")
             {
                 player.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
-                player.transform.Translate(Vector3.right * (float)speed * Time.deltaTime);
+                player.transform.Translate(Vector3.right * speed * Time.deltaTime);
             }
             // GetKey holds the direction every frame; the release branch runs only on the frame
             // the key goes up.
@@ -236,7 +236,7 @@ public class TouchController : MonoBehaviour
         {
             // ButtonPosition 1 puts jump on the left and movement on the right; any other value,
             // or no Storage, uses the mirrored layout.
-            if ((int)Storage.Instance.ButtonPosition == 1)
+            if (Storage.Instance.ButtonPosition == 1)
             {
                 btn_left.transform.position = new Vector3(0.2f, -1.08f, -4f);
                 btn_right.transform.position = new Vector3(0.5f, -1.08f, -4f);
@@ -314,7 +314,7 @@ public class TouchController : MonoBehaviour
 
             //jump_speed - must be 10f in base!!!
 
-            rb2d.GetComponent<Rigidbody2D>().AddForce(Vector2.up * (float)jump_speed * 15);
+            rb2d.GetComponent<Rigidbody2D>().AddForce(Vector2.up * jump_speed * 15);
         }
     }
 
@@ -371,7 +371,7 @@ public class TouchController : MonoBehaviour
     public void Grounded()
     {
         on_ground = true;
-        if ((bool)is_dead == false)
+        if (is_dead == false)
         {
             if (moving != string.Empty)
             {
