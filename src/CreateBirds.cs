@@ -4,7 +4,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 
 public class CreateBirds : MonoBehaviour {
     /// <summary>
-    /// Slot count. The release code and DisableFunction use a literal 4 that has to match it.
+    /// Slot count.
     /// </summary>
     private const int list_length = 4;
     public GameObject bird_prefab;
@@ -71,7 +71,7 @@ public class CreateBirds : MonoBehaviour {
     /// Every slot in either list has a live clone, found by the name CreateObjects gave it.
     /// </summary>
     public void DisableFunction() {
-        for (int a = 0; a < 4; a++) {
+        for (int a = 0; a < list_length; a++) {
             if (object_list[a] != -1) {
                 Destroy(GameObject.Find("Bird" + a + "(Clone)"));
             }
@@ -144,7 +144,7 @@ public class CreateBirds : MonoBehaviour {
 
     IEnumerator ReleaseBird_() {
         busy = true;
-        int random = Random.Range(0, 4);
+        int random = Random.Range(0, list_length);
 
         if (object_list[random] != -1) { // free
             if (moving_object_list[random] == -1) {
@@ -162,7 +162,7 @@ public class CreateBirds : MonoBehaviour {
             bool exit = false;
 
             while (!exit) {
-                int random2 = Random.Range(0, 4);
+                int random2 = Random.Range(0, list_length);
 
                 if (random2 != random && moving_object_list[random2] == -1) {
                     moving_object_list[random2] = object_list[random2]; // set to moving

@@ -4,7 +4,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 
 public class CreateRabbit : MonoBehaviour {
     /// <summary>
-    /// Slot count. The release code and DisableFunction use a literal 4 that has to match it.
+    /// Slot count.
     /// </summary>
     private const int list_length = 4;
     public GameObject rabbit_prefab;
@@ -67,7 +67,7 @@ public class CreateRabbit : MonoBehaviour {
     /// Every slot in either list has a live clone, found by the name CreateObjects gave it.
     /// </summary>
     public void DisableFunction() {
-        for (int a = 0; a < 4; a++) {
+        for (int a = 0; a < list_length; a++) {
             if (object_list[a] != -1) {
                 Destroy(GameObject.Find("Rabbit" + a + "(Clone)"));
             }
@@ -132,7 +132,7 @@ public class CreateRabbit : MonoBehaviour {
 
     IEnumerator ReleaseRabbit_() {
         busy = true;
-        int random = Random.Range(0, 4);
+        int random = Random.Range(0, list_length);
 
         if (object_list[random] != -1) { // free
             if (moving_object_list[random] == -1) {
@@ -150,7 +150,7 @@ public class CreateRabbit : MonoBehaviour {
             bool exit = false;
 
             while (!exit) {
-                int random2 = Random.Range(0, 4);
+                int random2 = Random.Range(0, list_length);
 
                 if (random2 != random && moving_object_list[random2] == -1) {
                     moving_object_list[random2] = object_list[random2]; // set to moving
